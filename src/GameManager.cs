@@ -43,10 +43,10 @@ public class GameManager : MonoBehaviour {
     /// </summary>
     private static int GetDamageForType(DamageType damageType)
     {
-        switch ((int)damageType) {
-            case (int) DamageType.ZombieBite:
+        switch (damageType) {
+            case DamageType.ZombieBite:
                 return 10;
-            case (int) DamageType.SharkBite:
+            case DamageType.SharkBite:
                 return 25;
             default:
                 return 1;

@@ -93,126 +93,126 @@ public class ScoringObject : MonoBehaviour
     /// Points per object type; any type not listed scores 1.
     /// </summary>
     public static int GetScoreForObject(ScoringObjectType objectType) {
-        switch ((int)objectType) {
-            case (int) ScoringObjectType.ArmChair:
+        switch (objectType) {
+            case ScoringObjectType.ArmChair:
                 return 10;
-            case (int) ScoringObjectType.Ball:
+            case ScoringObjectType.Ball:
                 return 5;
-            case (int) ScoringObjectType.Banana:
+            case ScoringObjectType.Banana:
                 return 3;
-            case (int) ScoringObjectType.Bed:
+            case ScoringObjectType.Bed:
                 return 10;
-            case (int) ScoringObjectType.Bottle:
+            case ScoringObjectType.Bottle:
                 return 3;
-            case (int) ScoringObjectType.Bucket:
+            case ScoringObjectType.Bucket:
                 return 2;
-            case (int) ScoringObjectType.Car:
+            case ScoringObjectType.Car:
                 return 50;
-            case (int) ScoringObjectType.Carambola:
+            case ScoringObjectType.Carambola:
                 return 3;
-            case (int) ScoringObjectType.Chair:
+            case ScoringObjectType.Chair:
                 return 7;
-            case (int) ScoringObjectType.Cocktail:
+            case ScoringObjectType.Cocktail:
                 return 2;
-            case (int) ScoringObjectType.Coconut:
+            case ScoringObjectType.Coconut:
                 return 3;
-            case (int) ScoringObjectType.Crate:
+            case ScoringObjectType.Crate:
                 return 2;
-            case (int) ScoringObjectType.Dude:
+            case ScoringObjectType.Dude:
                 return 15;
-            case (int) ScoringObjectType.Dudette:
+            case ScoringObjectType.Dudette:
                 return 15;
-            case (int) ScoringObjectType.Fence:
+            case ScoringObjectType.Fence:
                 return 12;
-            case (int) ScoringObjectType.FlowerBoat:
+            case ScoringObjectType.FlowerBoat:
                 return 5;
-            case (int) ScoringObjectType.FlowerDecoration:
+            case ScoringObjectType.FlowerDecoration:
                 return 4;
-            case (int) ScoringObjectType.FlowerPot:
+            case ScoringObjectType.FlowerPot:
                 return 6;
-            case (int) ScoringObjectType.Hammock:
+            case ScoringObjectType.Hammock:
                 return 7;
-            case (int) ScoringObjectType.IceCream:
+            case ScoringObjectType.IceCream:
                 return 3;
-            case (int) ScoringObjectType.IceCreamHolder:
+            case ScoringObjectType.IceCreamHolder:
                 return 3;
-            case (int) ScoringObjectType.Lamp:
+            case ScoringObjectType.Lamp:
                 return 9;
-            case (int) ScoringObjectType.Mango:
+            case ScoringObjectType.Mango:
                 return 3;
-            case (int) ScoringObjectType.Mirror:
+            case ScoringObjectType.Mirror:
                 return 2;
-            case (int) ScoringObjectType.Net:
+            case ScoringObjectType.Net:
                 return 6;
-            case (int) ScoringObjectType.NightStand:
+            case ScoringObjectType.NightStand:
                 return 5;
-            case (int) ScoringObjectType.PalmTree:
+            case ScoringObjectType.PalmTree:
                 return 5;
-            case (int) ScoringObjectType.Pear:
+            case ScoringObjectType.Pear:
                 return 3;
-            case (int) ScoringObjectType.Pineapple:
+            case ScoringObjectType.Pineapple:
                 return 3;
-            case (int) ScoringObjectType.Plant:
+            case ScoringObjectType.Plant:
                 return 8;
-            case (int) ScoringObjectType.Rake:
+            case ScoringObjectType.Rake:
                 return 1;
-            case (int) ScoringObjectType.RubberRing:
+            case ScoringObjectType.RubberRing:
                 return 2;
-            case (int) ScoringObjectType.SandCastle:
+            case ScoringObjectType.SandCastle:
                 return 1;
-            case (int) ScoringObjectType.Screen:
+            case ScoringObjectType.Screen:
                 return 4;
-            case (int) ScoringObjectType.SeaShell:
+            case ScoringObjectType.SeaShell:
                 return 1;
-            case (int) ScoringObjectType.Shelf:
+            case ScoringObjectType.Shelf:
                 return 10;
-            case (int) ScoringObjectType.Shovel:
+            case ScoringObjectType.Shovel:
                 return 1;
-            case (int) ScoringObjectType.Sink:
+            case ScoringObjectType.Sink:
                 return 7;
-            case (int) ScoringObjectType.Sofa:
+            case ScoringObjectType.Sofa:
                 return 10;
-            case (int) ScoringObjectType.Spider:
+            case ScoringObjectType.Spider:
                 return 30;
-            case (int) ScoringObjectType.Stool:
+            case ScoringObjectType.Stool:
                 return 8;
-            case (int) ScoringObjectType.SunBed:
+            case ScoringObjectType.SunBed:
                 return 5;
-            case (int) ScoringObjectType.Table:
+            case ScoringObjectType.Table:
                 return 5;
-            case (int) ScoringObjectType.Torch:
+            case ScoringObjectType.Torch:
                 return 10;
-            case (int) ScoringObjectType.Towel:
+            case ScoringObjectType.Towel:
                 return 1;
-            case (int) ScoringObjectType.TrashCan:
+            case ScoringObjectType.TrashCan:
                 return 6;
-            case (int) ScoringObjectType.Umbrella:
+            case ScoringObjectType.Umbrella:
                 return 7;
-            case (int) ScoringObjectType.WateringCan:
+            case ScoringObjectType.WateringCan:
                 return 1;
-            case (int)ScoringObjectType.Grizzly:
+            case ScoringObjectType.Grizzly:
                 return 50;
-            case (int)ScoringObjectType.Bear:
+            case ScoringObjectType.Bear:
                 return 40;
-            case (int)ScoringObjectType.Shark:
+            case ScoringObjectType.Shark:
                 return 30;
-            case (int)ScoringObjectType.Seagull:
+            case ScoringObjectType.Seagull:
                 return 15;
-            case (int)ScoringObjectType.Boat:
+            case ScoringObjectType.Boat:
                 return 20;
-            case (int)ScoringObjectType.Horse:
+            case ScoringObjectType.Horse:
                 return 10;
-            case (int)ScoringObjectType.Ring:
+            case ScoringObjectType.Ring:
                 return 20;
-            case (int)ScoringObjectType.Barrel:
+            case ScoringObjectType.Barrel:
                 return 5;
-            case (int)ScoringObjectType.Crystal:
+            case ScoringObjectType.Crystal:
                 return 25;
-            case (int)ScoringObjectType.FellowPenguin:
+            case ScoringObjectType.FellowPenguin:
                 return 30;
-            case (int)ScoringObjectType.Snowman:
+            case ScoringObjectType.Snowman:
                 return 20;
-            case (int)ScoringObjectType.LargeBox:
+            case ScoringObjectType.LargeBox:
                 return 7;
             default:
                 return 1;
