@@ -245,8 +245,8 @@ public class SharkAI : MonoBehaviour {
         AnimationClip ac = attackAnimations[Random.Range(0, attackAnimations.Length)];
         animation.CrossFade(ac.name, 0.01f);
         PlaySound(BehaviourPattern.Attack);
-        // Damage is checked halfway through the chosen clip, and only lands if the player is still
-        // within 1.5 times attackDistance.
+        // Damage is checked halfway through the chosen clip, and only lands if the shark is still
+        // alive and the player is still within 1.5 times attackDistance.
         StartCoroutine(ApplyDamageLater(ac.length / 2f));
     }
 
@@ -282,7 +282,7 @@ public class SharkAI : MonoBehaviour {
     private IEnumerator ApplyDamageLater(float delay)
     {
         yield return new WaitForSeconds(delay);
-        if (GameRoot.instance != null &&
+        if (GameRoot.instance != null && pattern != BehaviourPattern.Death &&
             Vector3.Distance(GoatController.position, transform.position) <= attackDistance * 1.5f)
         {
             GameRoot.Game.ApplyDamage(transform.position, damageType);

@@ -169,8 +169,8 @@ public class ZombieAI : MonoBehaviour {
         AnimationClip ac = attackAnimations[Random.Range(0, attackAnimations.Length)];
         animation.CrossFade(ac.name, 0.01f);
         PlaySound(BehaviourPattern.Attack);
-        // The hit lands halfway through the clip, and only if the player is still within 1.5 times
-        // attackDistance.
+        // The hit lands halfway through the clip, and only if the zombie is still alive and the
+        // player is still within 1.5 times attackDistance.
         StartCoroutine(ApplyDamageLater(ac.length / 2f));
     }
 
@@ -204,7 +204,7 @@ public class ZombieAI : MonoBehaviour {
     private IEnumerator ApplyDamageLater(float delay)
     {
         yield return new WaitForSeconds(delay);
-        if (GameRoot.instance != null)
+        if (GameRoot.instance != null && pattern != BehaviourPattern.Death)
         {
             if (Vector3.Distance(GoatController.position, transform.position) <= attackDistance * 1.5f)
             {

@@ -109,6 +109,17 @@ public class CreatureTests : SceneTest {
     }
 
     [Fact]
+    public void ZombieKilledMidBiteDoesNotHurtThePlayer()
+    {
+        ZombieAI zombie = Zombie(1f);
+        Run(Step);
+        Assert.Equal(1, Printed("Zombie: clip bite"));
+        zombie.GetComponent<DamageManager>().ApplyDamage(20);
+        Run(0.3f);
+        Assert.Equal(100, Game.health);
+    }
+
+    [Fact]
     public void ZombieReactsToHitsUntilItDiesAndDespawns()
     {
         ZombieAI zombie = Zombie(30f);
@@ -180,6 +191,19 @@ public class CreatureTests : SceneTest {
         Assert.Equal(RigidbodyConstraints.FreezeRotation, shark.GetComponent<Rigidbody>().constraints);
         Run(3.1f);
         Assert.True(shark == null);
+    }
+
+    [Fact]
+    public void SharkKilledMidBiteDoesNotHurtThePlayer()
+    {
+        SharkAI shark = Shark();
+        Game.isPlayerInWater = true;
+        player.transform.position = new Vector3(-8f, 0f, 0.5f);
+        Run(2 * Step);
+        Assert.Equal(1, Printed("Shark: clip bite"));
+        shark.GetComponent<DamageManager>().ApplyDamage(20);
+        Run(0.3f);
+        Assert.Equal(100, Game.health);
     }
 
     [Fact]
