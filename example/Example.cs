@@ -87,7 +87,7 @@ public static class Example {
         Walk(new Vector3(14f, 0f, -12f));
         GameRoot.Game.isPlayerInWater = true;
         Walk(new Vector3(14f, 0f, -16f));
-        Wait(6f);
+        Wait(3f);
         Walk(new Vector3(14f, 0f, -12f));
         GameRoot.Game.isPlayerInWater = false;
         Walk(new Vector3(14f, 0f, 0f));

@@ -113,9 +113,8 @@ public class SharkAI : MonoBehaviour {
         targetSwimPoint.y = swimAroundPoint.position.y;
         targetSwimPoint.z = center.z + swimRadius * ((self.z - center.z) / R);
         
-        // Vector3.Angle gives an unsigned angle from 0 to 180, so this start angle does not tell
-        // which side of the forward axis the shark is on.
-        swimAngle = Vector3.Angle(targetSwimPoint - center, Vector3.forward) + 90f;
+        // The start angle is measured from the x axis toward z, as FindNextSwimPoint places points.
+        swimAngle = Mathf.Atan2(targetSwimPoint.z - center.z, targetSwimPoint.x - center.x) * Mathf.Rad2Deg;
     }
     private void FindNextSwimPoint() {
         // Moves 18 degrees round the circle each time, which is 20 waypoints per lap. The

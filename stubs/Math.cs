@@ -45,18 +45,6 @@ namespace UnityEngine
             return (a - b).magnitude;
         }
 
-        /// <summary>
-        /// The unsigned angle between the two, in degrees.
-        /// </summary>
-        public static float Angle(Vector3 from, Vector3 to)
-        {
-            float lengths = from.magnitude * to.magnitude;
-            if (lengths < 1e-15f) {
-                return 0f;
-            }
-            return (float)Math.Acos(Math.Clamp(Dot(from, to) / lengths, -1f, 1f)) / Mathf.Deg2Rad;
-        }
-
         public static Vector3 Lerp(Vector3 a, Vector3 b, float t)
         {
             return a + (b - a) * Math.Clamp(t, 0f, 1f);
@@ -196,6 +184,7 @@ namespace UnityEngine
     public static class Mathf {
         public const float PI = (float)Math.PI;
         public const float Deg2Rad = PI / 180f;
+        public const float Rad2Deg = 180f / PI;
 
         public static float Sqrt(float f)
         {
@@ -215,6 +204,11 @@ namespace UnityEngine
         public static float Cos(float f)
         {
             return (float)Math.Cos(f);
+        }
+
+        public static float Atan2(float y, float x)
+        {
+            return (float)Math.Atan2(y, x);
         }
     }
 
